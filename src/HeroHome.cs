@@ -82,6 +82,7 @@ public class HeroHome : MonoBehaviour {
 
 	public void play (){
 		animator.SetBool ("idle",false);
+		isWait=false;
 	}
 
 }
