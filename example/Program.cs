@@ -58,7 +58,6 @@ while (!main ().heroIsDead) {
 run (2);
 say ("The circle closes: time scale " + Time.timeScale + ", paused: " + main ().pausePanel.activeSelf);
 
-
 public static class Scenes {
 	public static GameObject wall, homeBase, zombie, body, head, sword, ground, finish;
 

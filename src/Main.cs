@@ -74,10 +74,9 @@ public class Main : MonoBehaviour {
 			updateKillStats ();
 
 			GameObject coinDrop = coins [Random.Range (0, coins.Length)];
-			if (coinDrop.GetComponent<Coin> ().type != 10 || !powerupIsAvailable) {
-				if (coinDrop.GetComponent<Coin> ().type == 10) {
-					powerupIsAvailable = true;
-				}
+			bool powerup = coinDrop.GetComponent<Coin> ().type == 10;
+			if (!powerup || !powerupIsAvailable) {
+				powerupIsAvailable |= powerup;
 				Instantiate (coinDrop, coinDrop.transform.position, Quaternion.identity);
 			}
 

@@ -5,7 +5,7 @@ using static Scenes;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// Each test builds a fresh scene as the example does and runs the scripts through its frames.
+// Each test starts from a fresh scene, built and run as the example does.
 public class GameTests {
 	static Main main => Main.instance;
 	static float life => main.lifebar.transform.localScale.x;
@@ -138,6 +138,8 @@ public class GameTests {
 		Coin coin = all<Coin> ().Single ();
 		hit (enemy, ground);
 		hit (enemy, coin.gameObject);
+		run (0.01f);
+		Assert.Contains (coin, all<Coin> ());
 		hit (coin, ground);
 		hit (enemy, coin.gameObject);
 		run (coin.lifeSpan - 0.1f);
@@ -147,6 +149,8 @@ public class GameTests {
 		Assert.False (main.powerupIsAvailable);
 		if (type == 1000) hit (coin, head);
 		Assert.Equal (type == 1000 ? "1000" : null, main.tCoin.text);
+		run (0.01f);
+		Assert.DoesNotContain (coin, all<Coin> ());
 	}
 
 	[Fact]
@@ -156,6 +160,7 @@ public class GameTests {
 		hit (drop<Coin> (), head);
 		Assert.Equal (2, all<Enemy> ().Length);
 		run (0.7f);
+		Assert.False (main.powerupIsAvailable || main.firePower);
 		Assert.Empty (all<Enemy> ());
 		Assert.Equal ("Score : 2", main.tScore.text);
 		Assert.Equal (none, main.tKillStats.text);
@@ -165,7 +170,7 @@ public class GameTests {
 	public void bulletFliesAtTheHero (){
 		play ();
 		Bullet bullet = drop<Bullet> ();
-		while (bullet.transform.position.x > 0) run (0.01f);
+		for (int i = 0; i < 99 && bullet.transform.position.x > 0; i++) run (0.01f);
 		Assert.Equal (0.2f, bullet.transform.position.y, 0.05f);
 		hit (bullet, body);
 		Assert.Equal (0.9f, life, 0.001f);
