@@ -21,8 +21,8 @@ public class Enemy : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Kills the enemy after 0.5 s and updates kill and per-type counters; Update starts it every
-	/// frame while firePower is set.
+	/// Kills the enemy after 0.5 s and updates kill and per-type counters; Update starts it once
+	/// for a living enemy while firePower is set.
 	/// </summary>
 	IEnumerator killme (){
 		  yield return new WaitForSeconds(0.5f);
@@ -48,7 +48,8 @@ public class Enemy : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(Main.instance.firePower){
+		if(Main.instance.firePower&&!isDead){
+			   isDead=true;
 			   StartCoroutine("killme");
 		}
 	}

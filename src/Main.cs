@@ -109,7 +109,6 @@ public class Main : MonoBehaviour {
 		}
 	}
 
-	// While firePower is set, every enemy's Update starts its killme.
 	IEnumerator powerUp (){
 		firePower = true;
 		yield return new WaitForSeconds (0.5f);

@@ -156,13 +156,14 @@ public class GameTests {
 	[Fact]
 	public void powerUpKillsEveryEnemyOnce (){
 		play (coin: 10);
-		drop<Enemy> ();
+		Enemy dying = drop<Enemy> ();
+		dying.isDead = true;
 		hit (drop<Coin> (), head);
-		Assert.Equal (2, all<Enemy> ().Length);
 		run (0.7f);
 		Assert.False (main.powerupIsAvailable || main.firePower);
-		Assert.Empty (all<Enemy> ());
-		Assert.Equal ("Score : 2", main.tScore.text);
+		Assert.Same (dying, all<Enemy> ().Single ());
+		dying.dead ();
+		Assert.Equal ("Score : 1", main.tScore.text);
 		Assert.Equal (none, main.tKillStats.text);
 	}
 
