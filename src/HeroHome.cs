@@ -61,7 +61,7 @@ public class HeroHome : MonoBehaviour {
 				Destroy(coll.gameObject);
 				// Reads the position after Destroy; the object stays valid until the end of the
 				// frame.
-				Home.instance.showBlood((Vector2)coll.gameObject.transform.position);
+				Home.instance.showBlood(coll.gameObject.transform.position);
 				   
 				}
 	}
@@ -71,7 +71,7 @@ public class HeroHome : MonoBehaviour {
 		if (coll.gameObject.tag == "zombie") {
 			print ("kill zombie");
 			Destroy(coll.gameObject);
-			Home.instance.showBlood((Vector2)coll.gameObject.transform.position);
+			Home.instance.showBlood(coll.gameObject.transform.position);
 		}
 	}
 

@@ -27,7 +27,7 @@ public class Home : MonoBehaviour {
 	}
 
 	public void showBlood (Vector2 pos) {
-			GameObject temp = Instantiate (bloodSplash, pos, Quaternion.identity) as GameObject;
+			Instantiate (bloodSplash, pos, Quaternion.identity);
 	}
 
 	public void playTutorial(){
