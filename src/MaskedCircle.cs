@@ -36,8 +36,7 @@ public class MaskedCircle : MonoBehaviour {
 	
 		if (active) {
 			myScale -= speed * Time.deltaTime;	
-			Vector3 scale = new Vector2 (myScale, myScale);
-			transform.localScale = scale;
+			transform.localScale = new Vector2 (myScale, myScale);
 			// Fully closed: hide the end panel and pause the game.
 			if (myScale <= 0) {
 				active=false;
